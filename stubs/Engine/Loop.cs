@@ -42,9 +42,13 @@ namespace UnityEngine
         public static Action<string> SceneBuilder;
         public static string SceneName { get; private set; }
         public static bool QuitRequested;
+        // True from a scene load until the next frame starts it.
+        public static bool SceneJustLoaded { get; private set; }
         internal static bool Building;
         internal static string PendingScene;
         internal static List<GameObject> Objects = new List<GameObject>();
+        // Every object of the scene, inactive ones included.
+        public static IEnumerable<GameObject> SceneObjects => Objects.ToArray();
         static List<Coroutine> Coroutines = new List<Coroutine>();
         static List<(Object Target, float Time)> DestroyQueue = new List<(Object, float)>();
         static HashSet<(Collider2D, Collider2D)> Touching = new HashSet<(Collider2D, Collider2D)>();
@@ -64,6 +68,7 @@ namespace UnityEngine
             Touching.Clear();
             PendingScene = null;
             SceneName = name;
+            SceneJustLoaded = true;
             Building = true;
             try
             {
@@ -79,18 +84,20 @@ namespace UnityEngine
             }
         }
 
+        // Runs the frames from now to seconds later, both ends included.
         public static void Run(float seconds)
         {
-            for (float Elapsed = 0; Elapsed < seconds - FrameTime / 2 && !QuitRequested; Elapsed += FrameTime)
+            for (int i = (int)Math.Round(seconds / FrameTime); i >= 0 && !QuitRequested; i--)
             {
                 Step();
             }
         }
 
+        // One frame at the current time; the clock moves on at its end.
         public static void Step()
         {
             Frame++;
-            Time.time += Time.deltaTime;
+            SceneJustLoaded = false;
             MonoBehaviour[] Scripts = Live<MonoBehaviour>().ToArray();
             foreach (MonoBehaviour Script in Scripts)
             {
@@ -119,6 +126,7 @@ namespace UnityEngine
             {
                 LoadScene(PendingScene);
             }
+            Time.time += Time.deltaTime;
         }
 
         static bool Runs(MonoBehaviour Script) => !Script.Destroyed && Script.enabled && Script.gameObject.activeInHierarchy;
@@ -215,7 +223,7 @@ namespace UnityEngine
                 bool Ready = Run.Waiting switch
                 {
                     WaitForEndOfFrame _ => EndOfFrame,
-                    WaitForSeconds _ => !EndOfFrame && Run.YieldFrame < Frame && Time.time >= Run.ResumeTime,
+                    WaitForSeconds _ => !EndOfFrame && Run.YieldFrame < Frame && Time.time >= Run.ResumeTime - 1e-3f,
                     Coroutine Inner => !EndOfFrame && Inner.Done,
                     _ => !EndOfFrame && Run.YieldFrame < Frame,
                 };

@@ -1,0 +1,10 @@
+public static partial class Scenes
+{
+    static void BuildBuildingScene()
+    {
+    }
+
+    static void BuildGameScene()
+    {
+    }
+}

@@ -1,0 +1,203 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+/// <summary>
+/// Builds each scene's objects in code, as the engine would load them: the scripts, their
+/// references and the buttons wired to the public methods the scripts offer. Art is blank.
+/// </summary>
+public static partial class Scenes
+{
+    public static void Build(string Name)
+    {
+        switch (Name)
+        {
+            case "Splash":
+                MakeCamera();
+                Add<SplashScreenScript>(Make("SplashScreen"));
+                break;
+            case "MenuScene":
+                BuildMenuScene();
+                break;
+            case "BuildingScene":
+                BuildBuildingScene();
+                break;
+            case "GameScene":
+                BuildGameScene();
+                break;
+        }
+    }
+
+    public static GameObject Make(string Name, GameObject Parent = null, bool Active = true)
+    {
+        GameObject Obj = new GameObject(Name);
+        if (Parent != null)
+        {
+            Obj.transform.SetParent(Parent.transform, false);
+        }
+        Obj.SetActive(Active);
+        return Obj;
+    }
+
+    public static T Add<T>(GameObject Obj) where T : Component, new()
+    {
+        return Obj.AddComponent<T>();
+    }
+
+    public static Text MakeText(string Name, GameObject Parent, string Content = "", bool Active = true)
+    {
+        Text Label = Add<Text>(Make(Name, Parent, Active));
+        Label.text = Content;
+        return Label;
+    }
+
+    public static Button MakeButton(string Name, GameObject Parent, UnityAction Action)
+    {
+        Button Press = Add<Button>(Make(Name, Parent));
+        Press.onClick.AddListener(Action);
+        return Press;
+    }
+
+    public static Sprite Blank()
+    {
+        return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+    }
+
+    static Camera MakeCamera()
+    {
+        GameObject CameraObj = Make("Main Camera");
+        CameraObj.tag = "MainCamera";
+        CameraObj.transform.position = new Vector3(0, 0, -100);
+        Add<EventSystem>(Make("EventSystem"));
+        return Add<Camera>(CameraObj);
+    }
+
+    // Sounds for CustomAudioManager: 0 place, 1 delete, 2 enemy attack, 3 UI.
+    static CustomAudioManager MakeAudio()
+    {
+        GameObject AudioObj = Make("AudioManager");
+        CustomAudioManager Audio = Add<CustomAudioManager>(AudioObj);
+        Audio.Sounds = new AudioSource[4];
+        for (int i = 0; i < Audio.Sounds.Length; i++)
+        {
+            Audio.Sounds[i] = Add<AudioSource>(Make("Sound" + i, AudioObj));
+        }
+        Audio.UIAudioID = 3;
+        return Audio;
+    }
+
+    static TutorialScript MakeTutorial(int ID, bool PauseTime, GameObject Canvas)
+    {
+        TutorialScript Tutorial = Add<TutorialScript>(Make("Tutorial"));
+        Tutorial.TutorialID = ID;
+        Tutorial.PauseTime = PauseTime;
+        Tutorial.TutorialObjs = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            Tutorial.TutorialObjs[i] = Make("TutorialStep" + i, Canvas, false);
+            MakeText("TutorialText" + i, Tutorial.TutorialObjs[i], "Tutorial " + ID + ", step " + (i + 1));
+        }
+        MakeButton("NextStep", Tutorial.TutorialObjs[0], Tutorial.NextStep);
+        MakeButton("NextStepDelayed", Tutorial.TutorialObjs[1], () => Tutorial.NextStepDelayed(2));
+        MakeButton("FinishTutorial", Tutorial.TutorialObjs[2], Tutorial.FinishTutorial);
+        return Tutorial;
+    }
+
+    static void BuildMenuScene()
+    {
+        MakeCamera();
+        GameObject Canvas = Make("MainCanvas");
+        ProgressionScript Progression = Add<ProgressionScript>(Make("Progression"));
+        Progression.DefaultBaseSprite = new Texture2D(144, 90);
+
+        BaseChoosingScript Choosing = Add<BaseChoosingScript>(Make("BaseChoosing"));
+        Choosing.NewBaseSprite = Blank();
+        Choosing.BaseUIs = new Image[5];
+        for (int i = 0; i < Choosing.BaseUIs.Length; i++)
+        {
+            int Slot = i;
+            Button SlotButton = MakeButton("Base" + i, Canvas, () => Choosing.LoadScene(Slot));
+            Choosing.BaseUIs[i] = Add<Image>(SlotButton.gameObject);
+        }
+        MakeButton("EditMode", Canvas, Choosing.EditMode);
+        Choosing.CampaignButton = MakeButton("CampaignButton", Canvas, Choosing.CampaignMode);
+        MakeButton("SurvivalMode", Canvas, Choosing.SurvivalMode);
+
+        HighscoreScript Highscore = Add<HighscoreScript>(Make("Highscore"));
+        Highscore.Script = Choosing;
+        Highscore.HighscoreText = MakeText("HighscoreText", Canvas);
+        Highscore.NewHighscoreObj = MakeText("NewHighscoreObj", Canvas, "New Highscore!", false).gameObject;
+        Highscore.AnimationObject = Make("AnimationObject", Canvas, false);
+        Add<Animator>(Highscore.AnimationObject);
+        Highscore.Title = MakeText("Title", Highscore.AnimationObject, "Highscore");
+        Highscore.OldResult = MakeText("OldResult", Highscore.AnimationObject);
+        Highscore.NewResult = MakeText("NewResult", Highscore.AnimationObject);
+
+        CurrencyAnimation Currency = Add<CurrencyAnimation>(Make("CurrencyAnimation"));
+        Currency.CurrencyIncrementAnimation = Make("CurrencyIncrementAnimation", Canvas, false);
+        Currency.MoneyText = MakeText("MoneyText", Currency.CurrencyIncrementAnimation);
+
+        ErrorScript Error = Add<ErrorScript>(Make("Error"));
+        Error.ErrorWindow = Make("ErrorWindow", Canvas, false);
+        Error.ErrorText = MakeText("ErrorText", Error.ErrorWindow);
+
+        CompleteProject.Purchaser Store = Add<CompleteProject.Purchaser>(Make("Purchaser"));
+        MakeButton("Buy1500Currencies", Canvas, Store.Buy1500Currencies);
+        MakeButton("Buy3000Currencies", Canvas, Store.Buy3000Currencies);
+        MakeButton("RestorePurchases", Canvas, Store.RestorePurchases);
+        Add<AdManager>(Make("AdManager"));
+
+        ShopScript Shop = Add<ShopScript>(Make("Shop"));
+        GameObject ShopPanel = Make("ShopPanel", Canvas);
+        UnityAction Buy(int Block, int Price) => () =>
+        {
+            Progression.AddBlock(Block);
+            Progression.MoneyChanges(-Price);
+            Shop.Start();
+        };
+        Shop.TriangleWall = MakeShopButton("TriangleWall", ShopPanel, Buy(2, 250));
+        Shop.IronGate = MakeShopButton("IronGate", ShopPanel, Buy(14, 550));
+        Shop.Cannon = MakeShopButton("Cannon", ShopPanel, Buy(15, 600));
+        Shop.FlameThrower = MakeShopButton("FlameThrower", ShopPanel, Buy(20, 400));
+        Shop.ArmoredWall = MakeShopButton("ArmoredWall", ShopPanel, Buy(29, 500));
+        Shop.ArmoredTriangleWall = MakeShopButton("ArmoredTriangleWall", ShopPanel, Buy(30, 500));
+        Shop.SPPlus100 = MakeShopButton("SPPlus100", ShopPanel, () =>
+        {
+            Progression.SPChanges(100);
+            Progression.MoneyChanges(-1000);
+            Shop.Start();
+        });
+        Shop.NoAds = MakeShopButton("NoAds", ShopPanel, Store.BuyNoAds);
+        Shop.FiveSlots = MakeShopButton("FiveSlots", ShopPanel, Store.Buy5SaveSlots);
+        Shop.Currency = MakeText("Currency", ShopPanel);
+        Shop.SP = MakeText("SP", ShopPanel);
+
+        GameObject Music = Make("Music");
+        Add<AudioSource>(Music);
+        Add<MusicScript>(Music);
+        MakeAudio();
+        OptionScript Options = Add<OptionScript>(Make("Options"));
+        Options.MusicToggle = Add<Image>(MakeText("MusicToggle", Canvas, "Music muted", false).gameObject);
+        Options.AudioToggle = Add<Image>(MakeText("AudioToggle", Canvas, "Sounds muted", false).gameObject);
+        MakeButton("ToggleMuteMusic", Canvas, Options.ToggleMuteMusic);
+        MakeButton("ToggleMuteAudio", Canvas, Options.ToggleMuteAudio);
+        MakeButton("ResetTutorial", Canvas, Options.ResetTutorial);
+
+        MakeButton("Exit", Canvas, Add<ExitScript>(Make("ExitScript")).Exit);
+        MakeButton("ToLink", Canvas, Add<ExternalLinkScript>(Make("ExternalLink")).ToLink);
+        ShowDataPathsScript Paths = Add<ShowDataPathsScript>(Make("DataPaths"));
+        Paths.FirstText = MakeText("FirstText", Canvas);
+        Paths.SecondText = MakeText("SecondText", Canvas);
+        MakeTutorial(0, false, Canvas);
+    }
+
+    static Button MakeShopButton(string Name, GameObject Parent, UnityAction Action)
+    {
+        Button Press = MakeButton(Name, Parent, Action);
+        ButtonDisplayScript Display = Add<ButtonDisplayScript>(Press.gameObject);
+        Display.TargetCanvasGroup = Add<CanvasGroup>(Press.gameObject);
+        return Press;
+    }
+}
