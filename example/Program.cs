@@ -132,7 +132,8 @@ public static class Program
         Frame();
     }
 
-    // Presses at From, moves to To over Steps frames and releases there.
+    // Presses at From, moves to To over Steps frames and releases there; the player's hand then
+    // rests for a few frames.
     static void Drag(Vector2 From, Vector2 To, int Steps)
     {
         Point(From, TouchPhase.Began);
@@ -141,7 +142,10 @@ public static class Program
             Point(From + (To - From) * ((float)i / (Steps - 1)), TouchPhase.Moved);
         }
         Point(To, TouchPhase.Ended);
-        Frame();
+        for (int i = 0; i < 6 && !EngineHost.SceneJustLoaded; i++)
+        {
+            Frame();
+        }
         Settle();
     }
 
