@@ -54,7 +54,7 @@ public static class Program
     // A scene that was just loaded gets its first frame, so its Start has run.
     static void Settle()
     {
-        if (EngineHost.SceneJustLoaded)
+        while (EngineHost.SceneJustLoaded)
         {
             Frame();
         }

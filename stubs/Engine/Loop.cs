@@ -136,12 +136,20 @@ namespace UnityEngine
 
         internal static List<Object> Find(Type type) => Live<Component>().Where(type.IsInstanceOfType).Cast<Object>().ToList();
 
+        // As in the engine, an exception in a script is logged and the frame goes on.
         static void Call(MonoBehaviour Script, string Name)
         {
             MethodInfo Method = Script.GetType().GetMethod(Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            if (Method != null && Method.Invoke(Script, null) is IEnumerator Routine)
+            try
             {
-                Script.StartCoroutine(Routine);
+                if (Method != null && Method.Invoke(Script, null) is IEnumerator Routine)
+                {
+                    Script.StartCoroutine(Routine);
+                }
+            }
+            catch (TargetInvocationException Error)
+            {
+                Debug.LogError(Script.GetType().Name + "." + Name + ": " + Error.InnerException.Message);
             }
         }
 
@@ -185,7 +193,19 @@ namespace UnityEngine
             while (true)
             {
                 IEnumerator Top = Run.Routines.Peek();
-                if (!Top.MoveNext())
+                bool More;
+                try
+                {
+                    More = Top.MoveNext();
+                }
+                catch (Exception Error)
+                {
+                    Debug.LogError(Run.Owner.GetType().Name + " coroutine: " + Error.Message);
+                    Run.Done = true;
+                    Coroutines.Remove(Run);
+                    return;
+                }
+                if (!More)
                 {
                     Run.Routines.Pop();
                     if (Run.Routines.Count == 0)
