@@ -37,11 +37,8 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             Instantiate(original, position, rotation, null);
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            T Copy = Clone(original, parent, Place => { Place.position = position; Place.rotation = rotation; });
-            return Copy;
-        }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
+            Clone(original, parent, Place => { Place.position = position; Place.rotation = rotation; });
 
         static T Clone<T>(T original, Transform parent, Action<Transform> place) where T : Object
         {
@@ -80,7 +77,7 @@ namespace UnityEngine
             }
             foreach (Transform Child in Source.transform.Children)
             {
-                ((GameObject)CopyTree(Child.gameObject, Map)).transform.SetParent(Copy.transform, false);
+                CopyTree(Child.gameObject, Map).transform.SetParent(Copy.transform, false);
             }
             return Copy;
         }
