@@ -27,7 +27,7 @@ public static partial class Scenes
     public static BlockTypesScript MakeBlockTypes(GameObject Bullet)
     {
         GameObject Holder = Make("BlockPrefabs", null, false);
-        BlockTypesScript Types = Add<BlockTypesScript>(Make("BlockTypes"));
+        BlockTypesScript Types = Make("BlockTypes").AddComponent<BlockTypesScript>();
         Types.VariationsGroup = new[] { "8->13", "24->28" };
         Types.BlockTypes = new GameObject[BlockNames.Length];
         Types.BlockTypes[0] = Make(BlockNames[0], Holder);
@@ -43,13 +43,13 @@ public static partial class Scenes
         GameObject Block = Make(BlockNames[ID], Holder);
         Block.tag = "Player";
         Block.layer = LayerMask.NameToLayer("Block");
-        BlockInfoScript Info = Add<BlockInfoScript>(Block);
+        BlockInfoScript Info = Block.AddComponent<BlockInfoScript>();
         Info.BlockCordinates = new[] { Vector2.zero };
         Info.BlockConnections = AllSides;
         Info.BlockHealth = 100;
         Info.StructurePoint = 2;
-        BoxCollider2D Box = Add<BoxCollider2D>(Block);
-        Info.Sprites = new[] { Add<SpriteRenderer>(Block) };
+        BoxCollider2D Box = Block.AddComponent<BoxCollider2D>();
+        Info.Sprites = new[] { Block.AddComponent<SpriteRenderer>() };
 
         if (ID == 6)
         {
@@ -87,7 +87,7 @@ public static partial class Scenes
         else if (ID >= 7 && ID <= 13)
         {
             Vector2[][] Feeds = { AllSides, new[] { Left, Right }, new[] { Up, Down }, new[] { Up, Right }, new[] { Down, Right }, new[] { Down, Left }, new[] { Up, Left } };
-            AmmoSystem Ammo = Add<AmmoSystem>(Block);
+            AmmoSystem Ammo = Block.AddComponent<AmmoSystem>();
             Ammo.AmmoConnections = Feeds[ID - 7];
             Ammo.AmmoSource = ID == 7;
             Info.BlockHealth = ID == 7 ? 80 : 40;
@@ -97,13 +97,13 @@ public static partial class Scenes
         {
             Vector2[][] Feeds = { new[] { Down }, new[] { Up }, new[] { Left }, new[] { Left, Right }, new[] { Right } };
             Block.layer = LayerMask.NameToLayer("Turret");
-            Add<AmmoSystem>(Block).AmmoConnections = ID >= 24 ? Feeds[ID - 24] : AllSides;
+            Block.AddComponent<AmmoSystem>().AmmoConnections = ID >= 24 ? Feeds[ID - 24] : AllSides;
             Info.BlockHealth = 120;
             Info.StructurePoint = ID == 15 ? 30 : ID == 20 ? 25 : 20;
-            WeaponTurretScript Turret = Add<WeaponTurretScript>(Block);
-            Add<Animator>(Block);
+            WeaponTurretScript Turret = Block.AddComponent<WeaponTurretScript>();
+            Block.AddComponent<Animator>();
             Turret.RotationHolder = Make("RotationHolder", Block).transform;
-            Info.Sprites = new[] { Info.Sprites[0], Add<SpriteRenderer>(Turret.RotationHolder.gameObject) };
+            Info.Sprites = new[] { Info.Sprites[0], Turret.RotationHolder.gameObject.AddComponent<SpriteRenderer>() };
             Turret.NoEnergyUI = Make("NoEnergyUI", Block, false);
             Turret.NoAmmoUI = Make("NoAmmoUI", Block, false);
             // Walls in the way block the turret's sight.
@@ -118,7 +118,7 @@ public static partial class Scenes
                 Turret.ExternalScript = true;
                 Turret.ExternalFunctionName = "Fire";
                 Turret.Cooldown = 2f;
-                FlameThrowerScript Flame = Add<FlameThrowerScript>(Block);
+                FlameThrowerScript Flame = Block.AddComponent<FlameThrowerScript>();
                 Flame.Damage = 4;
                 Flame.HitDistance = 6;
                 Flame.Mask = LayerMask.GetMask("Enemy");

@@ -8,14 +8,14 @@ public static partial class Scenes
     static GameObject[] MakeGrid(GameObject BaseObj, GameObject Bullet)
     {
         MakeBlockTypes(Bullet);
-        Add<ProgressionScript>(BaseObj);
+        BaseObj.AddComponent<ProgressionScript>();
         GameObject GridsHolder = Make("GridsHolder", BaseObj);
         GameObject OriginGrid = Make("OriginGrid", GridsHolder);
         GameObject GridObj = Make("Grid", Make("GridPrefab", null, false));
         foreach (GameObject Cell in new[] { OriginGrid, GridObj })
         {
-            Add<GridScript>(Cell);
-            Add<SpriteRenderer>(Cell);
+            Cell.AddComponent<GridScript>();
+            Cell.AddComponent<SpriteRenderer>();
         }
         return new[] { GridsHolder, GridObj, OriginGrid };
     }
@@ -28,7 +28,7 @@ public static partial class Scenes
         GameObject Canvas = Make("MainCanvas");
 
         GameObject BaseObj = Make("Base");
-        BaseBuildingScript Building = Add<BaseBuildingScript>(BaseObj);
+        BaseBuildingScript Building = BaseObj.AddComponent<BaseBuildingScript>();
         GameObject[] Grid = MakeGrid(BaseObj, null);
         Building.GridsHolder = Grid[0];
         Building.GridObj = Grid[1];
@@ -38,15 +38,15 @@ public static partial class Scenes
         Building.XBoundLimits = new Vector2(-10, 10);
         Building.YBoundLimits = new Vector2(0, 8);
         Building.StructurePointAnimationObj = Make("StructurePointAnimationObj", Canvas);
-        Add<Animator>(Building.StructurePointAnimationObj);
+        Building.StructurePointAnimationObj.AddComponent<Animator>();
         Building.BuildingGuideLine = Make("BuildingGuideLine").transform;
         Building.BuildingGuideLine.position = new Vector2(2000, 2000);
         Building.DebugOutputText = MakeText("DebugOutputText", Canvas);
 
-        SaveLoadScript SaveLoad = Add<SaveLoadScript>(Make("SaveLoad"));
+        SaveLoadScript SaveLoad = Make("SaveLoad").AddComponent<SaveLoadScript>();
         SaveLoad.BuildingScript = Building;
 
-        InputScript Input = Add<InputScript>(Make("Input"));
+        InputScript Input = Make("Input").AddComponent<InputScript>();
         Input.BuildingScript = Building;
         Input.StructureDisplay = MakeText("StructureDisplay", Canvas);
         Input.CameraXLimit = new Vector2(-10, 10);
@@ -55,19 +55,19 @@ public static partial class Scenes
         Input.PanSensitivity = 0.4f;
         Input.ZoomSensitivity = 1;
 
-        BlockSelectionScript Selection = Add<BlockSelectionScript>(Make("BlockSelection"));
+        BlockSelectionScript Selection = Make("BlockSelection").AddComponent<BlockSelectionScript>();
         Selection.SpawnHolder = Make("SpawnHolder", Selection.gameObject).transform;
         Selection.SpawnHolder.position = new Vector2(0, -5);
         Selection.SpawnHolder.localScale = new Vector3(0.5f, 0.5f, 1);
         Selection.SelectionUI = Make("SelectionUI", Selection.gameObject).transform;
 
-        ShowInfoScript Info = Add<ShowInfoScript>(Make("ShowInfo"));
+        ShowInfoScript Info = Make("ShowInfo").AddComponent<ShowInfoScript>();
         GameObject InfoPanel = Make("InfoPanel", Canvas);
         Info.ShowText = MakeText("InfoText", InfoPanel);
         Info.Descriptions = new string[BlockNames.Length];
         Info.Images = new GameObject[BlockNames.Length];
 
-        BuildUIScript Drawers = Add<BuildUIScript>(Make("BuildUI"));
+        BuildUIScript Drawers = Make("BuildUI").AddComponent<BuildUIScript>();
         GameObject DrawerPanel = Make("DrawerPanel", Canvas);
         Drawers.Holders = new GameObject[3];
         for (int i = 0; i < Drawers.Holders.Length; i++)
@@ -84,7 +84,7 @@ public static partial class Scenes
         MakeButton("ShowDrawer", Canvas, Drawers.ShowDrawer);
 
         // One button a block: walls in drawer 0, the ammo system in 1, weapons in 2.
-        BlockLockScript Locks = Add<BlockLockScript>(Make("BlockLock"));
+        BlockLockScript Locks = Make("BlockLock").AddComponent<BlockLockScript>();
         int[] IDs = { 0, 1, 2, 6, 14, 19, 29, 30, 7, 8, 9, 10, 11, 12, 13, 15, 20, 24, 25, 26, 27, 28 };
         Locks.Buttons = new Button[IDs.Length];
         Locks.BlockIDs = IDs;
@@ -99,7 +99,7 @@ public static partial class Scenes
                 Info.ShowInfo(ID);
             });
             Press.transform.localPosition = new Vector3(ID * 60, 0, 0);
-            Add<CanvasGroup>(Press.gameObject);
+            Press.gameObject.AddComponent<CanvasGroup>();
             Locks.Buttons[i] = Press;
             Info.Descriptions[ID] = BlockNames[ID];
             Info.Images[ID] = Make("Image" + ID, InfoPanel, false);

@@ -13,18 +13,18 @@ public static partial class Scenes
         int EnemyLayer = LayerMask.NameToLayer("Enemy");
 
         // Terrain (the Default layer) under the base stops bullets that miss.
-        BoxCollider2D Ground = Add<BoxCollider2D>(Make("Ground"));
+        BoxCollider2D Ground = Make("Ground").AddComponent<BoxCollider2D>();
         Ground.transform.position = new Vector2(0, -1);
         Ground.size = new Vector2(400, 1);
 
         // The turrets' bullet: its blast damages what is tagged Enemy.
-        AllyExplosiveScript TurretBlast = Add<AllyExplosiveScript>(Make("TurretBlast", Prefabs));
+        AllyExplosiveScript TurretBlast = Make("TurretBlast", Prefabs).AddComponent<AllyExplosiveScript>();
         TurretBlast.ExplosionRadius = 0.8f;
         TurretBlast.ExplosionDamage = 12;
         GameObject Bullet = MakeBullet("TurretBullet", Prefabs, 0, LayerMask.GetMask("Enemy", "Default"), TurretBlast.gameObject);
 
         GameObject BaseObj = Make("Base");
-        PlayerBaseScript Player = Add<PlayerBaseScript>(BaseObj);
+        PlayerBaseScript Player = BaseObj.AddComponent<PlayerBaseScript>();
         GameObject[] Grid = MakeGrid(BaseObj, Bullet);
         Player.GridsHolder = Grid[0];
         Player.GridObj = Grid[1];
@@ -33,8 +33,8 @@ public static partial class Scenes
         Player.XBoundLimits = new Vector2(-10, 10);
         Player.YBoundLimits = new Vector2(0, 8);
         Player.EnergyTime = 60;
-        Player.EnergySlider = Add<Slider>(Make("EnergySlider", Canvas));
-        Player.EnergySlider.image = Add<Image>(Make("Fill", Player.EnergySlider.gameObject));
+        Player.EnergySlider = Make("EnergySlider", Canvas).AddComponent<Slider>();
+        Player.EnergySlider.image = Make("Fill", Player.EnergySlider.gameObject).AddComponent<Image>();
         Player.LostAnimationObj = Make("LostAnimationObj", Canvas, false);
         Player.LostText = new GameObject[3];
         string[] Lost = { "Your base has fallen.", "The core is destroyed.", "Defeat." };
@@ -48,8 +48,8 @@ public static partial class Scenes
         MakeButton("PauseGame", Canvas, Player.PauseGame);
         MakeButton("ResumeGame", Canvas, Player.ResumeGame);
 
-        EnemiesWaveScript Waves = Add<EnemiesWaveScript>(Make("EnemiesWave"));
-        LevelSetUpScript Level = Add<LevelSetUpScript>(Make("LevelSetUp"));
+        EnemiesWaveScript Waves = Make("EnemiesWave").AddComponent<EnemiesWaveScript>();
+        LevelSetUpScript Level = Make("LevelSetUp").AddComponent<LevelSetUpScript>();
         Level.GameTitle = Waves.GameTitle = MakeText("GameTitle", Canvas);
         Waves.SpawnRate = new int[6];
         // The wave from which each kind comes.
@@ -71,7 +71,7 @@ public static partial class Scenes
         // Enemies: name, health, speed, range, cooldown, accuracy, bullet damage.
         string[] Names = { "Tank", "Bomber", "Sniper", "Rifleman", "Gunner", "Rocketeer" };
         float[,] Stats = { { 200, 0.6f, 8, 5, 3, 0 }, { 25, 2.5f, 1, 1, 0, 0 }, { 20, 1, 12, 4, 1, 12 }, { 30, 1.5f, 6, 2, 5, 4 }, { 40, 1.2f, 5, 0.8f, 10, 2 }, { 60, 1, 9, 6, 4, 0 } };
-        EnemyExplosiveScript Blast = Add<EnemyExplosiveScript>(Make("EnemyBlast", Prefabs));
+        EnemyExplosiveScript Blast = Make("EnemyBlast", Prefabs).AddComponent<EnemyExplosiveScript>();
         Blast.ExplosionRadius = 1.5f;
         Blast.ExplosionDamage = 40;
         GameObject Shell = MakeBullet("Shell", Prefabs, 0, BlockLayers | 1, Blast.gameObject);
@@ -82,9 +82,9 @@ public static partial class Scenes
             GameObject Enemy = Make(Names[i], Prefabs);
             Enemy.tag = "Enemy";
             Enemy.layer = EnemyLayer;
-            Add<BoxCollider2D>(Enemy);
-            Add<SpriteRenderer>(Enemy);
-            EnemyAIScript AI = Add<EnemyAIScript>(Enemy);
+            Enemy.AddComponent<BoxCollider2D>();
+            Enemy.AddComponent<SpriteRenderer>();
+            EnemyAIScript AI = Enemy.AddComponent<EnemyAIScript>();
             AI.Health = Stats[i, 0];
             AI.Speed = Stats[i, 1];
             AI.AttackRange = Stats[i, 2];
@@ -104,7 +104,7 @@ public static partial class Scenes
             }
             else if (i == 0 || i == 5)
             {
-                Add<Animator>(Enemy);
+                Enemy.AddComponent<Animator>();
                 AI.AttackObj = Shell;
             }
             else
@@ -114,9 +114,9 @@ public static partial class Scenes
                 AI.RagdollObjs = new[] { Make("Head", Enemy), Make("Body", Enemy) };
                 foreach (GameObject Part in AI.RagdollObjs)
                 {
-                    Add<Rigidbody2D>(Part).isKinematic = true;
+                    Part.AddComponent<Rigidbody2D>().isKinematic = true;
                 }
-                Add<BoxCollider2D>(AI.RagdollObjs[0]).enabled = false;
+                AI.RagdollObjs[0].AddComponent<BoxCollider2D>().enabled = false;
             }
             Waves.Enemies[i] = Enemy;
             Waves.NewEnemyAnimation[i] = MakeText("New" + Names[i], Waves.NewEnemyAnimationHolder, "New enemy: " + Names[i], false).gameObject;
@@ -124,19 +124,19 @@ public static partial class Scenes
 
         GameObject Ally = Make("Ally", Prefabs);
         Ally.layer = LayerMask.NameToLayer("Ignore Raycast");
-        Add<BoxCollider2D>(Ally);
-        Add<Rigidbody2D>(Ally);
-        AllyScript Helper = Add<AllyScript>(Ally);
-        Helper.BodySprite = Add<SpriteRenderer>(Ally);
+        Ally.AddComponent<BoxCollider2D>();
+        Ally.AddComponent<Rigidbody2D>();
+        AllyScript Helper = Ally.AddComponent<AllyScript>();
+        Helper.BodySprite = Ally.AddComponent<SpriteRenderer>();
         Helper.EnergyObj = Make("Energy", Ally);
-        Add<SpriteRenderer>(Helper.EnergyObj);
+        Helper.EnergyObj.AddComponent<SpriteRenderer>();
         Helper.Speed = 2;
         Helper.Range = 9;
         Helper.Mask = LayerMask.GetMask("Core");
         Helper.Direction = new Vector2(-1, 0);
         Waves.AllyObj = Ally;
 
-        GameInputScript Input = Add<GameInputScript>(Make("GameInput"));
+        GameInputScript Input = Make("GameInput").AddComponent<GameInputScript>();
         Input.BuildingScript = Player;
         Input.PanSensitivity = 0.4f;
         Input.ZoomSensitivity = 1;
@@ -150,7 +150,7 @@ public static partial class Scenes
         Input.EnemyMarker = Make("EnemyMarker", null, false);
         MakeButton("PanToggle", Canvas, Input.PanToggle);
 
-        BackgroundEnablingScript Background = Add<BackgroundEnablingScript>(Make("Background"));
+        BackgroundEnablingScript Background = Make("Background").AddComponent<BackgroundEnablingScript>();
         Background.GreenLandObjs = new[] { Make("GreenLandSky"), Make("GreenLandHills") };
         Background.GreenLandNightObjs = new[] { Make("GreenLandNightSky"), Make("GreenLandNightHills") };
         Background.DesertObjs = new[] { Make("DesertSky"), Make("DesertDunes") };
@@ -161,7 +161,7 @@ public static partial class Scenes
 
     static GameObject MakeBullet(string Name, GameObject Holder, int Damage, int Mask, GameObject Blast)
     {
-        EnemyProjectileScript Bullet = Add<EnemyProjectileScript>(Make(Name, Holder));
+        EnemyProjectileScript Bullet = Make(Name, Holder).AddComponent<EnemyProjectileScript>();
         Bullet.Damage = Damage;
         Bullet.Speed = 15;
         Bullet.HitDistance = 0.5f;

@@ -16,7 +16,7 @@ public static partial class Scenes
         {
             case "Splash":
                 MakeCamera();
-                Add<SplashScreenScript>(Make("SplashScreen"));
+                Make("SplashScreen").AddComponent<SplashScreenScript>();
                 break;
             case "MenuScene":
                 BuildMenuScene();
@@ -41,21 +41,16 @@ public static partial class Scenes
         return Obj;
     }
 
-    public static T Add<T>(GameObject Obj) where T : Component, new()
-    {
-        return Obj.AddComponent<T>();
-    }
-
     public static Text MakeText(string Name, GameObject Parent, string Content = "", bool Active = true)
     {
-        Text Label = Add<Text>(Make(Name, Parent, Active));
+        Text Label = Make(Name, Parent, Active).AddComponent<Text>();
         Label.text = Content;
         return Label;
     }
 
     public static Button MakeButton(string Name, GameObject Parent, UnityAction Action)
     {
-        Button Press = Add<Button>(Make(Name, Parent));
+        Button Press = Make(Name, Parent).AddComponent<Button>();
         Press.onClick.AddListener(Action);
         return Press;
     }
@@ -70,19 +65,19 @@ public static partial class Scenes
         GameObject CameraObj = Make("Main Camera");
         CameraObj.tag = "MainCamera";
         CameraObj.transform.position = new Vector3(0, 0, -100);
-        Add<EventSystem>(Make("EventSystem"));
-        return Add<Camera>(CameraObj);
+        Make("EventSystem").AddComponent<EventSystem>();
+        return CameraObj.AddComponent<Camera>();
     }
 
     // Sounds for CustomAudioManager: 0 place, 1 delete, 2 enemy attack, 3 UI.
     static CustomAudioManager MakeAudio()
     {
         GameObject AudioObj = Make("AudioManager");
-        CustomAudioManager Audio = Add<CustomAudioManager>(AudioObj);
+        CustomAudioManager Audio = AudioObj.AddComponent<CustomAudioManager>();
         Audio.Sounds = new AudioSource[4];
         for (int i = 0; i < Audio.Sounds.Length; i++)
         {
-            Audio.Sounds[i] = Add<AudioSource>(Make("Sound" + i, AudioObj));
+            Audio.Sounds[i] = Make("Sound" + i, AudioObj).AddComponent<AudioSource>();
         }
         Audio.UIAudioID = 3;
         return Audio;
@@ -90,7 +85,7 @@ public static partial class Scenes
 
     static TutorialScript MakeTutorial(int ID, bool PauseTime, GameObject Canvas)
     {
-        TutorialScript Tutorial = Add<TutorialScript>(Make("Tutorial"));
+        TutorialScript Tutorial = Make("Tutorial").AddComponent<TutorialScript>();
         Tutorial.TutorialID = ID;
         Tutorial.PauseTime = PauseTime;
         Tutorial.TutorialObjs = new GameObject[3];
@@ -109,47 +104,47 @@ public static partial class Scenes
     {
         MakeCamera();
         GameObject Canvas = Make("MainCanvas");
-        ProgressionScript Progression = Add<ProgressionScript>(Make("Progression"));
+        ProgressionScript Progression = Make("Progression").AddComponent<ProgressionScript>();
         Progression.DefaultBaseSprite = new Texture2D(144, 90);
 
-        BaseChoosingScript Choosing = Add<BaseChoosingScript>(Make("BaseChoosing"));
+        BaseChoosingScript Choosing = Make("BaseChoosing").AddComponent<BaseChoosingScript>();
         Choosing.NewBaseSprite = Blank();
         Choosing.BaseUIs = new Image[5];
         for (int i = 0; i < Choosing.BaseUIs.Length; i++)
         {
             int Slot = i;
             Button SlotButton = MakeButton("Base" + i, Canvas, () => Choosing.LoadScene(Slot));
-            Choosing.BaseUIs[i] = Add<Image>(SlotButton.gameObject);
+            Choosing.BaseUIs[i] = SlotButton.gameObject.AddComponent<Image>();
         }
         MakeButton("EditMode", Canvas, Choosing.EditMode);
         Choosing.CampaignButton = MakeButton("CampaignButton", Canvas, Choosing.CampaignMode);
         MakeButton("SurvivalMode", Canvas, Choosing.SurvivalMode);
 
-        HighscoreScript Highscore = Add<HighscoreScript>(Make("Highscore"));
+        HighscoreScript Highscore = Make("Highscore").AddComponent<HighscoreScript>();
         Highscore.Script = Choosing;
         Highscore.HighscoreText = MakeText("HighscoreText", Canvas);
         Highscore.NewHighscoreObj = MakeText("NewHighscoreObj", Canvas, "New Highscore!", false).gameObject;
         Highscore.AnimationObject = Make("AnimationObject", Canvas, false);
-        Add<Animator>(Highscore.AnimationObject);
+        Highscore.AnimationObject.AddComponent<Animator>();
         Highscore.Title = MakeText("Title", Highscore.AnimationObject, "Highscore");
         Highscore.OldResult = MakeText("OldResult", Highscore.AnimationObject);
         Highscore.NewResult = MakeText("NewResult", Highscore.AnimationObject);
 
-        CurrencyAnimation Currency = Add<CurrencyAnimation>(Make("CurrencyAnimation"));
+        CurrencyAnimation Currency = Make("CurrencyAnimation").AddComponent<CurrencyAnimation>();
         Currency.CurrencyIncrementAnimation = Make("CurrencyIncrementAnimation", Canvas, false);
         Currency.MoneyText = MakeText("MoneyText", Currency.CurrencyIncrementAnimation);
 
-        ErrorScript Error = Add<ErrorScript>(Make("Error"));
+        ErrorScript Error = Make("Error").AddComponent<ErrorScript>();
         Error.ErrorWindow = Make("ErrorWindow", Canvas, false);
         Error.ErrorText = MakeText("ErrorText", Error.ErrorWindow);
 
-        CompleteProject.Purchaser Store = Add<CompleteProject.Purchaser>(Make("Purchaser"));
+        CompleteProject.Purchaser Store = Make("Purchaser").AddComponent<CompleteProject.Purchaser>();
         MakeButton("Buy1500Currencies", Canvas, Store.Buy1500Currencies);
         MakeButton("Buy3000Currencies", Canvas, Store.Buy3000Currencies);
         MakeButton("RestorePurchases", Canvas, Store.RestorePurchases);
-        Add<AdManager>(Make("AdManager"));
+        Make("AdManager").AddComponent<AdManager>();
 
-        ShopScript Shop = Add<ShopScript>(Make("Shop"));
+        ShopScript Shop = Make("Shop").AddComponent<ShopScript>();
         GameObject ShopPanel = Make("ShopPanel", Canvas);
         UnityAction Buy(int Block, int Price) => () =>
         {
@@ -175,19 +170,19 @@ public static partial class Scenes
         Shop.SP = MakeText("SP", ShopPanel);
 
         GameObject Music = Make("Music");
-        Add<AudioSource>(Music);
-        Add<MusicScript>(Music);
+        Music.AddComponent<AudioSource>();
+        Music.AddComponent<MusicScript>();
         MakeAudio();
-        OptionScript Options = Add<OptionScript>(Make("Options"));
-        Options.MusicToggle = Add<Image>(MakeText("MusicToggle", Canvas, "Music muted", false).gameObject);
-        Options.AudioToggle = Add<Image>(MakeText("AudioToggle", Canvas, "Sounds muted", false).gameObject);
+        OptionScript Options = Make("Options").AddComponent<OptionScript>();
+        Options.MusicToggle = MakeText("MusicToggle", Canvas, "Music muted", false).gameObject.AddComponent<Image>();
+        Options.AudioToggle = MakeText("AudioToggle", Canvas, "Sounds muted", false).gameObject.AddComponent<Image>();
         MakeButton("ToggleMuteMusic", Canvas, Options.ToggleMuteMusic);
         MakeButton("ToggleMuteAudio", Canvas, Options.ToggleMuteAudio);
         MakeButton("ResetTutorial", Canvas, Options.ResetTutorial);
 
-        MakeButton("Exit", Canvas, Add<ExitScript>(Make("ExitScript")).Exit);
-        MakeButton("ToLink", Canvas, Add<ExternalLinkScript>(Make("ExternalLink")).ToLink);
-        ShowDataPathsScript Paths = Add<ShowDataPathsScript>(Make("DataPaths"));
+        MakeButton("Exit", Canvas, Make("ExitScript").AddComponent<ExitScript>().Exit);
+        MakeButton("ToLink", Canvas, Make("ExternalLink").AddComponent<ExternalLinkScript>().ToLink);
+        ShowDataPathsScript Paths = Make("DataPaths").AddComponent<ShowDataPathsScript>();
         Paths.FirstText = MakeText("FirstText", Canvas);
         Paths.SecondText = MakeText("SecondText", Canvas);
         MakeTutorial(0, false, Canvas);
@@ -196,8 +191,8 @@ public static partial class Scenes
     static Button MakeShopButton(string Name, GameObject Parent, UnityAction Action)
     {
         Button Press = MakeButton(Name, Parent, Action);
-        ButtonDisplayScript Display = Add<ButtonDisplayScript>(Press.gameObject);
-        Display.TargetCanvasGroup = Add<CanvasGroup>(Press.gameObject);
+        ButtonDisplayScript Display = Press.gameObject.AddComponent<ButtonDisplayScript>();
+        Display.TargetCanvasGroup = Press.gameObject.AddComponent<CanvasGroup>();
         return Press;
     }
 }

@@ -136,20 +136,29 @@ namespace UnityEngine
 
         internal static List<Object> Find(Type type) => Live<Component>().Where(type.IsInstanceOfType).Cast<Object>().ToList();
 
-        // As in the engine, an exception in a script is logged and the frame goes on.
         static void Call(MonoBehaviour Script, string Name)
         {
             MethodInfo Method = Script.GetType().GetMethod(Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            if (Method != null)
+            {
+                Invoke(Script, Method, null);
+            }
+        }
+
+        // Runs a script's method, and as a coroutine when it is one. As in the engine, an
+        // exception in a script is logged and the frame goes on.
+        internal static void Invoke(MonoBehaviour Script, MethodInfo Method, object[] Arguments)
+        {
             try
             {
-                if (Method != null && Method.Invoke(Script, null) is IEnumerator Routine)
+                if (Method.Invoke(Script, Arguments) is IEnumerator Routine)
                 {
                     Script.StartCoroutine(Routine);
                 }
             }
             catch (TargetInvocationException Error)
             {
-                Debug.LogError(Script.GetType().Name + "." + Name + ": " + Error.InnerException.Message);
+                Debug.LogError(Script.GetType().Name + "." + Method.Name + ": " + Error.InnerException.Message);
             }
         }
 

@@ -189,11 +189,7 @@ namespace UnityEngine
                 }
                 ParameterInfo[] Parameters = Method.GetParameters();
                 object[] Arguments = Parameters.Length == 0 ? new object[0] : new[] { value is IConvertible && Parameters[0].ParameterType.IsPrimitive ? Convert.ChangeType(value, Parameters[0].ParameterType) : value };
-                object Result = Method.Invoke(Script, Arguments);
-                if (Result is IEnumerator Routine)
-                {
-                    Script.StartCoroutine(Routine);
-                }
+                EngineHost.Invoke(Script, Method, Arguments);
                 Received = true;
             }
             if (!Received && options == SendMessageOptions.RequireReceiver)
