@@ -117,15 +117,16 @@ public static class Program
         Input.Touches.Clear();
     }
 
+    // On a phone the pointer stays where the last touch was after the finger is lifted.
     static void Point(Vector2 At, TouchPhase Phase)
     {
+        Input.mousePosition = At;
         if (Application.isMobilePlatform)
         {
             Input.Touches.Add(new Touch { position = At, phase = Phase });
         }
         else
         {
-            Input.mousePosition = At;
             Input.MouseHeld = Phase != TouchPhase.Ended;
             Input.MouseUp = Phase == TouchPhase.Ended;
         }

@@ -143,7 +143,7 @@ public class InputScript : MonoBehaviour
         else
         {
             // Perform a check while the touch is still on the screen, but we only want to find the SPACE where we touch the screen
-            if (Input.touchCount == 1 && !IsLastOverUI && !PanningMode)
+            if (Input.touchCount == 1 && Input.GetTouch(0).phase != TouchPhase.Ended && !IsLastOverUI && !PanningMode)
             {
                 // ShowBlock
                 BuildingScript.ShowBlock(Camera.main.ScreenToWorldPoint(Input.mousePosition), ChosenType);
