@@ -83,15 +83,16 @@ public static partial class Scenes
         MakeButton("HideDrawer", Canvas, Drawers.HideDrawer);
         MakeButton("ShowDrawer", Canvas, Drawers.ShowDrawer);
 
-        // One button a block: walls in drawer 0, the ammo system in 1, weapons in 2.
+        // One button a block, seven a drawer: walls in drawer 0, the ammo system in 1, weapons in 2.
+        // The core has none: it is placed by the scene and can't be deleted.
         BlockLockScript Locks = Make("BlockLock").AddComponent<BlockLockScript>();
-        int[] IDs = { 0, 1, 2, 6, 14, 19, 29, 30, 7, 8, 9, 10, 11, 12, 13, 15, 20, 24, 25, 26, 27, 28 };
+        int[] IDs = { 0, 1, 2, 14, 19, 29, 30, 7, 8, 9, 10, 11, 12, 13, 15, 20, 24, 25, 26, 27, 28 };
         Locks.Buttons = new Button[IDs.Length];
         Locks.BlockIDs = IDs;
         for (int i = 0; i < IDs.Length; i++)
         {
             int ID = IDs[i];
-            GameObject Drawer = Drawers.Holders[ID >= 15 ? 2 : ID >= 7 ? 1 : 0];
+            GameObject Drawer = Drawers.Holders[i / 7];
             Button Press = MakeButton("Block" + ID, Drawer, () =>
             {
                 Selection.SelectBlock(ID);

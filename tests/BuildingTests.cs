@@ -44,18 +44,23 @@ public class BuildingTests
         Host.Do("tap 0 5");
         Assert.Equal(("Wall(Clone)", "318/350"), (At(0, 5), Host.Text("StructureDisplay")));
 
-        Host.Do("tap 30 30", "click Block6", "tap 10 0", "click Block1", "tap 0 1");
+        Selection.SelectBlock(6);
+        Host.Do("tap 30 30", "tap 10 0", "click Block1", "tap 0 1");
         Assert.Equal((null, "Core(Clone)"), (At(10, 0), At(-1, 0) ?? At(0, 0)));
         Assert.Equal(Vector3.zero, Host.Obj("Core(Clone)").transform.position);
         Host.Do("click Block19", "tap 0 4");
         Assert.Equal("Platform(Clone)", At(0, 4));
         Selection.SelectBlock(2);
-        Assert.Contains("Not Unlocked", Host.Do("tap 0 6"));
-        Assert.Null(At(0, 6));
+        Assert.Contains("Not Unlocked", Host.Do("tap 0 5"));
         Host.Do("click Block24", "tap 0 6");
         Assert.Contains("Exceed", Host.Do("tap 0 7"));
         Assert.Equal(("337/350", null), (Host.Text("StructureDisplay"), At(0, 7)));
         Assert.Equal("StructurePointExceedAnimation", Host.Get<Animator>("StructurePointAnimationObj").State);
+        // A refused placement keeps the wall under it; a turret over a turret gives its points back.
+        Assert.Contains("Exceed", Host.Do("click Block24", "tap 0 5"));
+        Assert.Equal(("Wall(Clone)", "337/350"), (At(0, 5), Host.Text("StructureDisplay")));
+        Assert.DoesNotContain("Exceed", Host.Do("click Block25", "tap 0 6"));
+        Assert.Equal(("Turret", "337/350"), (At(0, 6).Substring(0, 6), Host.Text("StructureDisplay")));
 
         Host.Do("click Block0", "tap 0 6", "tap -7 0");
         Assert.Equal((null, null, "315/350"), (At(0, 6), At(-7, 0), Host.Text("StructureDisplay")));
@@ -100,7 +105,7 @@ public class BuildingTests
         Assert.Equal(0.25f, Host.Get<CanvasGroup>("Block20").alpha);
 
         Host.Do("click Open1", "click Add2");
-        Assert.True(!Host.Shown("Drawer0") && Host.Shown("Drawer1") && Host.Shown("Drawer2"));
+        Assert.True(!Host.Shown("Drawer0") && Host.Shown("Drawer1") && Host.Shown("Drawer2") && !Host.Shown("Block14") && !Host.Shown("Block29"));
         Host.Do("click HideDrawer");
         Assert.False(Host.Shown("Block1"));
         Host.Do("click ShowDrawer", "click CloseAll");
@@ -122,10 +127,15 @@ public class BuildingTests
     [Fact]
     public void TouchPlacesAndPinchZooms()
     {
-        Open(Mobile: true);
-        Host.Do("tap 0 5", "pinch 100");
-        Assert.Equal("Wall(Clone)", At(0, 5));
+        Host.Menu(Mobile: true);
+        Host.Do("click EditMode", "click Base1", "tap 0 3", "pinch 100");
+        Assert.Equal("Wall(Clone)", At(0, 3));
         Assert.InRange(Camera.main.orthographicSize, 3, 5.9f);
+        // A fed pipe keeps its turn; AutoConnect turns an unfed one, as with the mouse.
+        Host.Do("click Block7", "tap 3 0", "click Block8", "tap 4 0");
+        Assert.Equal(("PipeHorizontal(Clone)", 8), (At(4, 0), Input.ChosenType));
+        Host.Do("click Block8", "tap 3 1");
+        Assert.Equal("PipeVertical(Clone)", At(3, 1));
     }
 
     [Fact]
