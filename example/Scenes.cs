@@ -108,6 +108,8 @@ public static partial class Scenes
         Progression.DefaultBaseSprite = new Texture2D(144, 90);
 
         BaseChoosingScript Choosing = Make("BaseChoosing").AddComponent<BaseChoosingScript>();
+        // LevelSetUpScript has seven campaign levels.
+        Choosing.CampaignLimit = 7;
         Choosing.NewBaseSprite = Blank();
         Choosing.BaseUIs = new Image[5];
         for (int i = 0; i < Choosing.BaseUIs.Length; i++)

@@ -71,16 +71,8 @@ public class GameTests
             Play(Change: s => s + Extra + "\n");
             Assert.Contains(Message, Host.Text("ErrorText"));
         }
-        Host.Menu("Tutorial=3");
-        EngineHost.SceneBuilder = Name =>
-        {
-            Scenes.Build(Name);
-            if (Name == "GameScene")
-            {
-                UnityEngine.Object.FindObjectOfType<BlockTypesScript>().BlockTypes[1].GetComponent<BlockInfoScript>().StructurePoint = 351;
-            }
-        };
-        Host.Do("click CampaignButton", "click Base0");
+        // The core and 18 turrets on the ground: 360 SP, each turret alone well under 350.
+        Play(Change: s => "0;0,6\n" + string.Concat(Enumerable.Range(2, 9).Select(x => x + ";0,24\n-" + x + ";0,24\n")));
         Assert.Contains("exceeded your maximum SP", Host.Text("ErrorText"));
     }
 

@@ -19,7 +19,7 @@ public class MenuTests
     [Fact]
     public void SlotsFollowTheModeAndOpenTheirScene()
     {
-        Host.Menu("Money=40 LatestLevel=3");
+        Host.Menu("Money=40 LatestLevel=7");
         Assert.Equal(144, Host.Get<Image>("Base0").sprite.texture.width);
         Assert.False(Host.Shown("Base3"));
         Host.Do("click EditMode");
@@ -28,9 +28,9 @@ public class MenuTests
         Assert.False(Host.Shown("Base1"));
         Host.Do("click Base0");
         Assert.Equal("GameScene", EngineHost.SceneName);
-        Assert.Equal((0, 3, 40), (PlayerPrefs.GetInt("CurBase"), PlayerPrefs.GetInt("CurLevel"), PlayerPrefs.GetInt("PreviousMoney")));
+        Assert.Equal((0, 7, 40), (PlayerPrefs.GetInt("CurBase"), PlayerPrefs.GetInt("CurLevel"), PlayerPrefs.GetInt("PreviousMoney")));
 
-        Host.Menu("LatestLevel=7");
+        Host.Menu("LatestLevel=8");
         Assert.False(Host.Pressable("CampaignButton"));
         Host.Do("click SurvivalMode", "click Base0");
         Assert.Equal(("GameScene", 0), (EngineHost.SceneName, PlayerPrefs.GetInt("CurLevel")));
