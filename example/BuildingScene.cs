@@ -84,7 +84,7 @@ public static partial class Scenes
         MakeButton("ShowDrawer", Canvas, Drawers.ShowDrawer);
 
         // One button a block, seven a drawer: walls in drawer 0, the ammo system in 1, weapons in 2.
-        // The core has none: it is placed by the scene and can't be deleted.
+        // The core has none: every save holds it from the start, and it can't be deleted.
         BlockLockScript Locks = Make("BlockLock").AddComponent<BlockLockScript>();
         int[] IDs = { 0, 1, 2, 14, 19, 29, 30, 7, 8, 9, 10, 11, 12, 13, 15, 20, 24, 25, 26, 27, 28 };
         Locks.Buttons = new Button[IDs.Length];
