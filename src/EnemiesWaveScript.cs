@@ -194,13 +194,12 @@ public class EnemiesWaveScript : MonoBehaviour {
 	public IEnumerator EndGame()
 	{
 		Debug.Log ("GameEnding : Player Won");
-		// Money from kills is banked only on a win, and never on a repeated level or in survival
-		// mode.
+		// Money from kills is banked and the next level unlocked only on a win, and never on a
+		// repeated level or in survival mode.
 		if (RepeatedLevel == false && SurvivalMode == false) {
 			PlayerPrefs.SetInt ("Money", PlayerPrefs.GetInt ("Money") + CurMoney);
+			PlayerPrefs.SetInt ("LatestLevel", PlayerPrefs.GetInt ("LatestLevel") + 1);
 		}
-
-		PlayerPrefs.SetInt ("LatestLevel", PlayerPrefs.GetInt ("LatestLevel") + 1);
 
 		WonAnimationObj.SetActive (true);
 		yield return new WaitForSeconds (4f);

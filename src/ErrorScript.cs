@@ -15,7 +15,7 @@ public class ErrorScript : MonoBehaviour {
             // unchanged.
             switch (PlayerPrefs.GetInt("ErrorMsg")) {
                 case 1:
-                    ErrorText.text = "Error:\nYour base has more than one core.";
+                    ErrorText.text = "Error:\nYour base must have exactly one core.";
                     break;
                 case 2:
                     ErrorText.text = "Error:\nYour base contains locked blocks.";

@@ -168,8 +168,8 @@ public class GameInputScript : MonoBehaviour {
 
 
 			// IsLastOverUI is the value set at the end of the previous frame, so a touch that was
-			// over UI last frame does not select.
-			if(!PanningMode && !IsLastOverUI && Input.touchCount == 1 ){
+			// over UI last frame does not select; the first frame of a touch is checked directly.
+			if(!PanningMode && !IsLastOverUI && Input.touchCount == 1 && !EventSystem.current.IsPointerOverGameObject(0)){
 
 
 				RaycastHit2D TargetEnemies = Physics2D.Linecast(EnemySelecter.position, Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position), EnemySelectMask);

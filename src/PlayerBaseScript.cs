@@ -166,10 +166,11 @@ public class PlayerBaseScript : MonoBehaviour {
                 CoreCheck += 1;
             }
         }
-        // A base with no core leaves Core null, and later checks read Core directly.
-        if (CoreCheck > 1) {
+        // A base needs exactly one core; the checks below read Core directly, so they are skipped.
+        if (CoreCheck != 1) {
             PlayerPrefs.SetInt("ErrorMsg", 1);
             SceneManager.LoadScene("MenuScene");
+            return;
         }
 
         // The first connection pass runs with FirstStart set, so any unconnected block sends the
