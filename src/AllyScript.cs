@@ -85,9 +85,7 @@ public class AllyScript : MonoBehaviour
     {
         if (coll.transform.tag == "Player" && !Executed)
         {
-            // Executed stays false, so touching the player can start a fade while Update is still
-            // checking for the core.
-            Executed = false;
+            Executed = true;
             Speed = 0;
             StartCoroutine(FadeOutAnimation());
         }

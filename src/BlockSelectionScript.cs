@@ -135,6 +135,8 @@ public class BlockSelectionScript : MonoBehaviour
 
     public void SelectionUIAnimation(float TargetXPos)
     {
+        // A slide still running toward the previous selection is stopped first.
+        StopAllCoroutines();
         StartCoroutine(SelectionAnimation(TargetXPos));
     }
 

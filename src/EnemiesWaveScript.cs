@@ -92,10 +92,10 @@ public class EnemiesWaveScript : MonoBehaviour {
 			int Side = Random.Range (0, 2);
 
 			for (int i = 0; i < WaveSpawnNumber; i++) {
-				// Weighted pick: with rates {3,0,2}, TotalRate is 5 and RanRate runs 0..5; 0..3
+				// Weighted pick: with rates {3,0,2}, TotalRate is 5 and RanRate runs 1..5; 1..3
 				// picks enemy 0 and 4..5 picks enemy 2. Zero-rate entries are skipped, and if
 				// every rate is zero, enemy 0 is still chosen.
-				int RanRate = Random.Range (0, TotalRate + 1);
+				int RanRate = Random.Range (1, TotalRate + 1);
 				//Length of length good
 				int CurRate = 0;
 				int ChoseEnemy = 0;

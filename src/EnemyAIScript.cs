@@ -147,6 +147,10 @@ public class EnemyAIScript : MonoBehaviour {
 
 	public void ApplyDamage (int Damage)//Never done this before, hope it works with classes like this
 	{
+		// An enemy already dead this frame takes no more hits, so its death runs once.
+		if (Health <= 0) {
+			return;
+		}
 		Health -= Damage;
 		if (Health <= 0) {
 			Death ();

@@ -190,7 +190,7 @@ public class PlayerBaseScript : MonoBehaviour {
         Debug.Log("Load called");
         string Line = string.Empty;
 
-        StreamReader reader = new StreamReader(Application.persistentDataPath + "/" + PlayerPrefs.GetInt("CurBase").ToString() + ".Save");
+        using StreamReader reader = new StreamReader(Application.persistentDataPath + "/" + PlayerPrefs.GetInt("CurBase").ToString() + ".Save");
         int CoreCounter = 0;
         while (Line != null) {
             Line = reader.ReadLine();
@@ -362,8 +362,8 @@ public class PlayerBaseScript : MonoBehaviour {
         FirstStart = false;
 
 
-        //End Game
-        if (Core.GetComponent<BlockInfoScript>().BlockHealth <= 0) {
+        //End Game, started once: EndGame shows LostAnimationObj at once
+        if (Core.GetComponent<BlockInfoScript>().BlockHealth <= 0 && !LostAnimationObj.activeSelf) {
             StartCoroutine(EndGame());
         }
     }

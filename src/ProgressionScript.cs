@@ -29,7 +29,8 @@ private void Awake()
         if (Blocks.Length > 0)
         {
             string[] Holder = Blocks.Split(',');
-            BlockIDUnlocked = new int[Holder.Length];
+            // The stored list ends with a comma, so the empty last entry gets no slot.
+            BlockIDUnlocked = new int[Holder.Length - 1];
             for (int i = 0; i < Holder.Length; i++)
             {
                 if (i != Holder.Length - 1)
@@ -44,7 +45,7 @@ private void Awake()
         if (Skin.Length > 0)
         {
             string[] Holder = Skin.Split(',');
-            Skins = new int[Holder.Length];
+            Skins = new int[Holder.Length - 1];
             for (int i = 0; i < Holder.Length; i++)
             {
                 if (i != Holder.Length - 1)

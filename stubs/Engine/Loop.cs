@@ -196,6 +196,8 @@ namespace UnityEngine
             return Run;
         }
 
+        internal static void StopCoroutines(MonoBehaviour Owner) => Coroutines.RemoveAll(Run => Run.Owner == Owner);
+
         // Runs the coroutine to its next yield and records what it waits for.
         static void Advance(Coroutine Run)
         {

@@ -234,6 +234,8 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName) =>
             StartCoroutine((IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null));
 
+        public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
+
         public static void print(object message) => Debug.Log(message);
     }
 
