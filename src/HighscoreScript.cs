@@ -28,8 +28,8 @@ public class HighscoreScript : MonoBehaviour
             StartCoroutine(RunAnimation());
             PlayerPrefs.SetInt("PreviousHighScore", PlayerPrefs.GetInt("HighScore"));
         }
-
-        if (PlayerPrefs.GetInt("PreviousLevel") != PlayerPrefs.GetInt("LatestLevel"))
+        // Both notices share one animation object, so a campaign notice waits for the next menu.
+        else if (PlayerPrefs.GetInt("PreviousLevel") != PlayerPrefs.GetInt("LatestLevel"))
         {
             AnimationObject.SetActive(true);
             AnimationName = "CampaignAnimation";

@@ -45,9 +45,15 @@ public class MenuTests
         Host.Menu("HighScore=4 Money=300 LatestLevel=8 PreviousLevel=7 ErrorMsg=4");
         Assert.Equal("Highscore: 4", Host.Text("HighscoreText"));
         Assert.True(Host.Shown("NewHighscoreObj"));
-        Assert.Equal("You have finished all campaigns.", Host.Text("OldResult"));
+        Assert.Equal(("Highscore", "0", "4"), (Host.Text("Title"), Host.Text("OldResult"), Host.Text("NewResult")));
         Assert.Equal("+300", Host.Text("MoneyText"));
         Assert.Contains("unconnected blocks", Host.Text("ErrorText"));
+        Host.Do("wait 3");
+        Assert.Equal("HighScoreAnimation", Host.Get<Animator>("AnimationObject").State);
+
+        // The campaign notice waits for the next menu.
+        Host.Menu(Fresh: false);
+        Assert.Equal("You have finished all campaigns.", Host.Text("OldResult"));
         Host.Do("wait 3");
         Assert.Equal("CampaignAnimation", Host.Get<Animator>("AnimationObject").State);
 
