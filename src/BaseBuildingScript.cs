@@ -133,8 +133,7 @@ public class BaseBuildingScript : MonoBehaviour
             Grids[x] = GridsHolder.transform.GetChild(x).gameObject;
         }
 
-        BlockTypesScript BlockTypesList = FindObjectOfType<BlockTypesScript>();
-        Blocks = BlockTypesList.BlockTypes;
+        Blocks = FindObjectOfType<BlockTypesScript>().BlockTypes;
 
         // Places block type 6 at the origin using grid coordinates rather than a world position.
         AddBlock(new Vector2(0, 0), 6, false);
@@ -301,13 +300,13 @@ public class BaseBuildingScript : MonoBehaviour
 
             for (int x = 0; x < Grids.Length; x++)
             {
-                if (GridToAdd == null || Vector2.Distance(AddPos, (Vector2)Grids[x].transform.position) < Vector2.Distance(AddPos, (Vector2)GridToAdd.transform.position))
+                if (GridToAdd == null || Vector2.Distance(AddPos, Grids[x].transform.position) < Vector2.Distance(AddPos, GridToAdd.transform.position))
                 {
                     GridToAdd = Grids[x];
                 }
             }
 
-            if (Vector2.Distance(AddPos, (Vector2)GridToAdd.transform.position) > MaxTouchDist)
+            if (Vector2.Distance(AddPos, GridToAdd.transform.position) > MaxTouchDist)
             {
                 DeletePreviewBlock();
                 return;
@@ -343,8 +342,7 @@ public class BaseBuildingScript : MonoBehaviour
 
             if(PreviewObject != null)
             {
-                GameObject DestroyObj = PreviewObject;
-                Destroy(DestroyObj);
+                Destroy(PreviewObject);
             }
             
             PreviewObject = Instantiate(Blocks[BlockType], GridToAdd.transform.position, Quaternion.identity);
@@ -496,44 +494,44 @@ public class BaseBuildingScript : MonoBehaviour
     /// </summary>
     public bool CheckConnection()
     {
-        GameObject[] MyMiningObjects = new GameObject[0];
+        GameObject[] PlacedBlocks = new GameObject[0];
 
-        //Get all Mining Objects
+        //Get all placed blocks
         for (int i = 0; i < Grids.Length; i++)
         {
             if(Grids[i].transform.childCount > 0)
             {
-                GameObject[] OriMyMiningObjects = MyMiningObjects;
-                MyMiningObjects = new GameObject[OriMyMiningObjects.Length + 1];
+                GameObject[] OldPlacedBlocks = PlacedBlocks;
+                PlacedBlocks = new GameObject[OldPlacedBlocks.Length + 1];
 
-                for(int j = 0; j < OriMyMiningObjects.Length; j++)
+                for(int j = 0; j < OldPlacedBlocks.Length; j++)
                 {
-                    MyMiningObjects[j] = OriMyMiningObjects[j];
+                    PlacedBlocks[j] = OldPlacedBlocks[j];
                 }
 
-                MyMiningObjects[OriMyMiningObjects.Length] = Grids[i].transform.GetChild(0).gameObject;
+                PlacedBlocks[OldPlacedBlocks.Length] = Grids[i].transform.GetChild(0).gameObject;
             }
         }
 
-        int Ref = 0;
+        int ConnectedCount = 0;
         // Repeats full passes until one marks no new block; each pass marks at least one block, so
         // it ends.
         while (true)
         {
-            int OriRef = Ref;
+            int Previous = ConnectedCount;
 
-            for (int i = 0; i < MyMiningObjects.Length; i++)
+            for (int i = 0; i < PlacedBlocks.Length; i++)
             {
-                if( MyMiningObjects[i].transform.parent.GetComponent<GridScript>().Cordinates.y == 0)
+                if( PlacedBlocks[i].transform.parent.GetComponent<GridScript>().Cordinates.y == 0)
                 {
-                    MyMiningObjects[i].GetComponent<BlockInfoScript>().CheckConnected = true;
+                    PlacedBlocks[i].GetComponent<BlockInfoScript>().CheckConnected = true;
                 }
 
-                if (MyMiningObjects[i].GetComponent<BlockInfoScript>().CheckConnected)
+                if (PlacedBlocks[i].GetComponent<BlockInfoScript>().CheckConnected)
                 {
-                    for (int j = 0; j < MyMiningObjects[i].GetComponent<BlockInfoScript>().BlockConnections.Length; j++)
+                    for (int j = 0; j < PlacedBlocks[i].GetComponent<BlockInfoScript>().BlockConnections.Length; j++)
                     {
-                        Vector2 CheckCordinates = MyMiningObjects[i].transform.parent.gameObject.GetComponent<GridScript>().Cordinates + MyMiningObjects[i].GetComponent<BlockInfoScript>().BlockConnections[j];
+                        Vector2 CheckCordinates = PlacedBlocks[i].transform.parent.gameObject.GetComponent<GridScript>().Cordinates + PlacedBlocks[i].GetComponent<BlockInfoScript>().BlockConnections[j];
 
                         if(!IsBlockOutOfBound(CheckCordinates))
                         {
@@ -549,12 +547,12 @@ public class BaseBuildingScript : MonoBehaviour
                                     {
                                         Vector2 CheckCheckCordinates = Grids[CheckID].transform.gameObject.GetComponent<GridScript>().Cordinates + CheckInfo.BlockConnections[x];
 
-                                        for (int y = 0; y < MyMiningObjects[i].GetComponent<BlockInfoScript>().BlockCordinates.Length; y++)
+                                        for (int y = 0; y < PlacedBlocks[i].GetComponent<BlockInfoScript>().BlockCordinates.Length; y++)
                                         {
-                                            if (CheckCheckCordinates == MyMiningObjects[i].transform.parent.gameObject.GetComponent<GridScript>().Cordinates + MyMiningObjects[i].GetComponent<BlockInfoScript>().BlockCordinates[y])
+                                            if (CheckCheckCordinates == PlacedBlocks[i].transform.parent.gameObject.GetComponent<GridScript>().Cordinates + PlacedBlocks[i].GetComponent<BlockInfoScript>().BlockCordinates[y])
                                             {
                                                 Grids[CheckID].transform.GetChild(0).GetComponent<BlockInfoScript>().CheckConnected = true;
-                                                Ref += 1;
+                                                ConnectedCount += 1;
                                                 // Setting x to the loop end leaves the outer x loop
                                                 // after the inner break.
                                                 x = CheckInfo.BlockConnections.Length;
@@ -569,7 +567,7 @@ public class BaseBuildingScript : MonoBehaviour
                 }
             }
 
-            if (OriRef == Ref)
+            if (Previous == ConnectedCount)
             {
                 break;
             }
@@ -577,11 +575,11 @@ public class BaseBuildingScript : MonoBehaviour
 
         int Pass = 1;
 
-        for (int i = 0; i < MyMiningObjects.Length; i++)
+        for (int i = 0; i < PlacedBlocks.Length; i++)
         {
-            if (!MyMiningObjects[i].GetComponent<BlockInfoScript>().CheckConnected)
+            if (!PlacedBlocks[i].GetComponent<BlockInfoScript>().CheckConnected)
             {
-                StartCoroutine(MyMiningObjects[i].GetComponent<BlockInfoScript>().IndicateNotConnected());
+                StartCoroutine(PlacedBlocks[i].GetComponent<BlockInfoScript>().IndicateNotConnected());
 
                 Pass = 0;
             }
@@ -589,7 +587,7 @@ public class BaseBuildingScript : MonoBehaviour
             {
                 // Flags are cleared on success so the next check starts fresh; failed blocks keep
                 // their flag for their flash.
-                MyMiningObjects[i].GetComponent<BlockInfoScript>().CheckConnected = false;
+                PlacedBlocks[i].GetComponent<BlockInfoScript>().CheckConnected = false;
             }
         }
 
@@ -608,52 +606,52 @@ public class BaseBuildingScript : MonoBehaviour
     public bool CheckAmmoConnection()
     {
         AmmoSystem[] ObjectList = FindObjectsOfType<AmmoSystem>();
-        GameObject[] MyMiningObjects = new GameObject[ObjectList.Length];
+        GameObject[] AmmoBlocks = new GameObject[ObjectList.Length];
 
         for (int i = 0; i < ObjectList.Length; i++)
         {
-            MyMiningObjects[i] = ObjectList[i].gameObject;
+            AmmoBlocks[i] = ObjectList[i].gameObject;
         }
 
-        int Ref = 0;
+        int ReachedNumbers = 0;
         while (true)
         {
-            int OriRef = Ref;
+            int Previous = ReachedNumbers;
 
-            for (int i = 0; i < MyMiningObjects.Length; i++)
+            for (int i = 0; i < AmmoBlocks.Length; i++)
             {
-                if (MyMiningObjects[i].GetComponent<AmmoSystem>().AmmoSource)
+                if (AmmoBlocks[i].GetComponent<AmmoSystem>().AmmoSource)
                 {
-                    MyMiningObjects[i].GetComponent<AmmoSystem>().Reached = true;
+                    AmmoBlocks[i].GetComponent<AmmoSystem>().Reached = true;
                 }
 
-                if (MyMiningObjects[i].GetComponent<AmmoSystem>().Reached)
+                if (AmmoBlocks[i].GetComponent<AmmoSystem>().Reached)
                 {
-                    for (int j = 0; j < MyMiningObjects[i].GetComponent<AmmoSystem>().AmmoConnections.Length; j++)
+                    for (int j = 0; j < AmmoBlocks[i].GetComponent<AmmoSystem>().AmmoConnections.Length; j++)
                     {
                         // Parts with no parent grid cell, such as a preview, cannot have a
                         // coordinate and are skipped.
-                        if(MyMiningObjects[i].transform.parent == null)
+                        if(AmmoBlocks[i].transform.parent == null)
                         {
-                            Debug.Log(MyMiningObjects[i].name);
+                            Debug.Log(AmmoBlocks[i].name);
                             break;
                         }
 
-                        Vector2 CheckCordinates = MyMiningObjects[i].transform.parent.GetComponent<GridScript>().Cordinates + MyMiningObjects[i].GetComponent<AmmoSystem>().AmmoConnections[j];
+                        Vector2 CheckCordinates = AmmoBlocks[i].transform.parent.GetComponent<GridScript>().Cordinates + AmmoBlocks[i].GetComponent<AmmoSystem>().AmmoConnections[j];
                         int CheckID = ReturnIDFromCoordinate(CheckCordinates);
 
-                        GameObject CheckingMiningObj = Grids[CheckID];
+                        GameObject Grid = Grids[CheckID];
 
-                        if (CheckingMiningObj.transform.childCount > 0 && CheckingMiningObj.transform.GetChild(0).GetComponent<AmmoSystem>() != null)
+                        if (Grid.transform.childCount > 0 && Grid.transform.GetChild(0).GetComponent<AmmoSystem>() != null)
                         {
-                            for (int x = 0; x < CheckingMiningObj.transform.GetChild(0).GetComponent<AmmoSystem>().AmmoConnections.Length; x++)
+                            for (int x = 0; x < Grid.transform.GetChild(0).GetComponent<AmmoSystem>().AmmoConnections.Length; x++)
                             {
-                                if (CheckingMiningObj.GetComponent<GridScript>().Cordinates + CheckingMiningObj.transform.GetChild(0).GetComponent<AmmoSystem>().AmmoConnections[x] ==
-                                    MyMiningObjects[i].transform.parent.GetComponent<GridScript>().Cordinates &&
-                                    !CheckingMiningObj.transform.GetChild(0).GetComponent<AmmoSystem>().Reached)
+                                if (Grid.GetComponent<GridScript>().Cordinates + Grid.transform.GetChild(0).GetComponent<AmmoSystem>().AmmoConnections[x] ==
+                                    AmmoBlocks[i].transform.parent.GetComponent<GridScript>().Cordinates &&
+                                    !Grid.transform.GetChild(0).GetComponent<AmmoSystem>().Reached)
                                 {
-                                    CheckingMiningObj.transform.GetChild(0).GetComponent<AmmoSystem>().Reached = true;
-                                    Ref += 1;
+                                    Grid.transform.GetChild(0).GetComponent<AmmoSystem>().Reached = true;
+                                    ReachedNumbers += 1;
                                     break;
                                 }
                             }
@@ -662,7 +660,7 @@ public class BaseBuildingScript : MonoBehaviour
                 }
             }
 
-            if (OriRef == Ref)
+            if (Previous == ReachedNumbers)
             {
                 break;
             }
@@ -670,18 +668,18 @@ public class BaseBuildingScript : MonoBehaviour
 
         int Pass = 1;
 
-        for (int i = 0; i < MyMiningObjects.Length; i++)
+        for (int i = 0; i < AmmoBlocks.Length; i++)
         {
-            if (!MyMiningObjects[i].GetComponent<AmmoSystem>().Reached)
+            if (!AmmoBlocks[i].GetComponent<AmmoSystem>().Reached)
             {
                 // Assumes every AmmoSystem object also has a BlockInfoScript.
-                StartCoroutine(MyMiningObjects[i].GetComponent<BlockInfoScript>().NoAmmo());
+                StartCoroutine(AmmoBlocks[i].GetComponent<BlockInfoScript>().NoAmmo());
 
                 Pass = 0;
             }
             else
             {
-                MyMiningObjects[i].GetComponent<AmmoSystem>().Reached = false;
+                AmmoBlocks[i].GetComponent<AmmoSystem>().Reached = false;
             }
         }
 

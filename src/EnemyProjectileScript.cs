@@ -38,9 +38,9 @@ public class EnemyProjectileScript : MonoBehaviour {
 			//Spawn Particle when Hit, LayerMask Checker
 			if (SpawnParticle != null && hit.transform.gameObject.layer != LayerMask.NameToLayer ("Default")) {
 				// Objects on the Default layer count as terrain.
-				GameObject particle = Instantiate (SpawnParticle, transform.position, transform.rotation);
+				Instantiate (SpawnParticle, transform.position, transform.rotation);
 			} else if (ParticleWhenHitTerrain != null && hit.transform.gameObject.layer == LayerMask.NameToLayer ("Default")) {
-				GameObject particle = Instantiate (ParticleWhenHitTerrain, transform.position, transform.rotation);
+				Instantiate (ParticleWhenHitTerrain, transform.position, transform.rotation);
 			}
 
 			//Deal Damage to all gameObjects with BlockInfoScript

@@ -114,18 +114,6 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => EngineHost.Find(typeof(T)).Cast<T>().ToArray();
-
-        // The array's runtime type is the asked type, so callers can cast it.
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> Found = EngineHost.Find(type);
-            Array Result = Array.CreateInstance(type, Found.Count);
-            for (int i = 0; i < Found.Count; i++)
-            {
-                Result.SetValue(Found[i], i);
-            }
-            return (Object[])Result;
-        }
     }
 
     public sealed class GameObject : Object
